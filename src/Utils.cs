@@ -106,8 +106,8 @@ public class Utils {
 		int maxY = src.GetLength (1);
 		int[,] dest = new int[maxX, maxY];
 
-		Debug.Log ("maxX="+maxY);
-		Debug.Log ("maxY="+maxX);
+		Debug.Log ("maxX="+maxX);
+		Debug.Log ("maxY="+maxY);
 
 		for (int x = 0; x < maxX; x++) 
 		{
