@@ -23,10 +23,13 @@ public class Block : MonoBehaviour
 
 	void Update()
 	{
+		if (finished || !Input.GetMouseButtonDown (0))
+			return;
+
 		Vector2 pos = Utils.ToWorld (Input.mousePosition);
 		int x = Mathf.FloorToInt (pos.x + SIZE / 2.0f);
 		int y = Mathf.FloorToInt (pos.y + SIZE / 2.0f);
-		if (finished || !Input.GetMouseButtonDown (0) || !Put (x, y, false))
+		if (!Put (x, y, false))
 			return;
 
 		Put (x, y, true);
