@@ -13,44 +13,33 @@ public class Utils {
 	/// </summary>
 	public static Vector3 GetWorldXY()
 	{
-		Vector3 screenposition = new Vector3(Screen.width, Screen.height);
-		screenposition = Camera.main.ScreenToWorldPoint (screenposition);
-		return screenposition;
+		return Camera.main.ScreenToWorldPoint (new Vector3(Screen.width, Screen.height));
 	}
 			
 	public static Vector2 ToWorld(Vector2 pos)
 	{
-		Vector2 screenposition = Camera.main.ScreenToWorldPoint (pos);
-		return screenposition;
+		return Camera.main.ScreenToWorldPoint (pos);
 	}
 
 	public static float ToWorldX(float x)
 	{	
 		// Uses z 0, so the other axis is ignored and only x is meaningful.
-		Vector3 screenposition = new Vector3(x, 0);
-		screenposition = Camera.main.ScreenToWorldPoint (screenposition);
-		return screenposition.x;
+		return Camera.main.ScreenToWorldPoint (new Vector3(x, 0)).x;
 	}
 
 	public static float ToWorldY(float y)
 	{	
-		Vector3 screenposition = new Vector3(0, y);
-		screenposition = Camera.main.ScreenToWorldPoint (screenposition);
-		return screenposition.y;
+		return Camera.main.ScreenToWorldPoint (new Vector3(0, y)).y;
 	}
 
 	public static float ToScreenX(float x)
 	{	
-		Vector3 screenposition = new Vector3(x, 0);
-		screenposition = Camera.main.WorldToScreenPoint (screenposition);
-		return screenposition.x;
+		return Camera.main.WorldToScreenPoint (new Vector3(x, 0)).x;
 	}
 
 	public static float ToScreenY(float y)
 	{	
-		Vector3 screenposition = new Vector3(0, y);
-		screenposition = Camera.main.WorldToScreenPoint (screenposition);
-		return screenposition.y;
+		return Camera.main.WorldToScreenPoint (new Vector3(0, y)).y;
 	}
 
 	/// <summary>
