@@ -84,7 +84,7 @@ public class StageManager : MonoBehaviour
 	void SetStageInfo()
 	{
 		string stageId = Data.instance.stageId;
-		string stageName = (string)JsonUtils.GetDataJson () [stageId] [0];
+		string stageName = JsonUtils.GetDataJson () [stageId] [0];
 		Utils.SetText ("Name", stageName);
 		Debug.Log ("stageId="+stageId);
 
@@ -116,7 +116,7 @@ public class StageManager : MonoBehaviour
 	{
 		GameObject.Find ("Block").GetComponent<Block> ().SetClear();
 
-		Prefs.instance.ClearStage (Data.instance.stageId.ToString());
+		Prefs.instance.ClearStage (Data.instance.stageId);
 		int nextStage = int.Parse (Data.instance.stageId) + 1;
 		// With 10 stages, clearing stage 10 unlocks nothing.
 		if (nextStage <= JsonUtils.GetDataCount ())

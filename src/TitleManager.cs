@@ -91,7 +91,7 @@ public class TitleManager : MonoBehaviour
 			Row row = go.GetComponent<Row> ();
 
 			Text name = go.transform.GetChild (0).gameObject.GetComponent<Text> ();
-			name.text = (string)json [stageId] [0];
+			name.text = json [stageId] [0];
 
 			// The clear and unlock strings hold one flag character per stage, indexed from 0. A
 			// string shorter than the stage count makes Substring throw.
