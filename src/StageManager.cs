@@ -231,8 +231,7 @@ public class StageManager : MonoBehaviour
 		// be used once.
 		case ShowResult.Finished:
 			Debug.Log ("Unity Ads Finished.");
-			Block block = GameObject.Find("Block").GetComponent<Block> ();
-			block.SetScoreX2 ();
+			GameObject.Find("Block").GetComponent<Block> ().SetScoreX2 ();
 			movieAd.SetActive (false);
 			break;
 
